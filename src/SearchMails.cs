@@ -423,11 +423,11 @@ namespace CallaNo
 			}
 		}
 
-		private void Load_Click(object sender, EventArgs e)
+		private void Cancel_Click_1(object sender, EventArgs e)
 		{
 			string text = "Are you sure you want to cancel the operation?";
 			MessageBoxButtons buttons = MessageBoxButtons.YesNo;
-			// The Load button asks whether to cancel the operation, and only a Yes answer closes
+			// The Cancel button asks whether to cancel the operation, and only a Yes answer closes
 			// the dialog.
 			DialogResult dialogResult = MessageBox.Show(text, this.strMessageBoxCaption, buttons, MessageBoxIcon.Question);
 			bool flag = dialogResult == DialogResult.Yes;
@@ -439,7 +439,7 @@ namespace CallaNo
 			}
 		}
 
-		private void Cancel_Click_1(object sender, EventArgs e)
+		private void Load_Click(object sender, EventArgs e)
 		{
 			// Both result lists are cleared first, so clicking again after the warning does not
 			// add duplicates.
