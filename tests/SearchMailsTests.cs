@@ -56,6 +56,7 @@ public class SearchMailsTests
 				return;
 			}
 			string answer = answers[next - 1];
+			// Mono's message box keeps its text in this private field.
 			FieldInfo text = modal.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 			if (text != null)
 			{
