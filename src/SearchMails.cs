@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using System.IO;
+using System.Linq;
 using Aspose.Email.Mapi;
 using Aspose.Email.PersonalInfo;
 using Aspose.Email;
@@ -84,13 +85,13 @@ namespace CallaNo
 							{
 								','
 							});
-							this.strDepartments.Add(array[0]);
-							this.strDept.Add(MailboxesAdmin[i].DisplayName);
 							listViewItem.Text = MailboxesAdmin[i].DisplayName;
 							listViewItem.SubItems.Add(array[0]);
-							bool flag2 = !this.mailsToSelect.Items.Contains(listViewItem);
+							bool flag2 = !this.mailsToSelect.Items.Cast<ListViewItem>().Any(x => x.Text == listViewItem.Text && x.SubItems[1].Text == array[0]);
 							if (flag2)
 							{
+								this.strDepartments.Add(array[0]);
+								this.strDept.Add(MailboxesAdmin[i].DisplayName);
 								ListViewItem listViewItem2 = this.mailsToSelect.Items.Add(listViewItem);
 								listViewItem2.ImageIndex = 2;
 							}
@@ -377,13 +378,13 @@ namespace CallaNo
 							bool flag = array3.Length == 2;
 							if (flag)
 							{
-								this.strDept.Add(array3[0]);
-								this.strDepartments.Add(array3[1]);
 								listViewItem.Text = array3[0];
 								listViewItem.SubItems.Add(array3[1]);
-								bool flag2 = !this.mailsToSelect.Items.Contains(listViewItem);
+								bool flag2 = !this.mailsToSelect.Items.Cast<ListViewItem>().Any(x => x.Text == array3[0] && x.SubItems[1].Text == array3[1]);
 								if (flag2)
 								{
+									this.strDept.Add(array3[0]);
+									this.strDepartments.Add(array3[1]);
 									ListViewItem listViewItem2 = this.mailsToSelect.Items.Add(listViewItem);
 									listViewItem2.ImageIndex = 2;
 								}
