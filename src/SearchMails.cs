@@ -10,7 +10,6 @@ using System.Linq;
 using Aspose.Email.Mapi;
 using Aspose.Email.PersonalInfo;
 using Aspose.Email;
-using CallaNo;
 
 namespace CallaNo
 {
@@ -21,8 +20,8 @@ namespace CallaNo
 		public string strMessageBoxCaption;
 		public List<string> strUserName = new List<string>();
 		public List<string> strAccountsSelected = new List<string>();
-		private List<string> strDept = new List<string>();
-		private List<string> strDepartments = new List<string>();
+		private List<string> strListedNames = new List<string>();
+		private List<string> strListedAccounts = new List<string>();
 		private List<string> strMails = new List<string>();
 		private List<MapiMessage> mailSaved = new List<MapiMessage>();
 		private int recovered;
@@ -70,8 +69,8 @@ namespace CallaNo
 				if (flag)
 				{
 					this.mailsToSelect.Items.Clear();
-					this.strDepartments.Clear();
-					this.strDept.Clear();
+					this.strListedAccounts.Clear();
+					this.strListedNames.Clear();
 					for (int i = 0; i < MailboxesAdmin.Length; i++)
 					{
 						// Each contact is read on its own, so a contact with no e-mail address is
@@ -90,8 +89,8 @@ namespace CallaNo
 							bool flag2 = !this.mailsToSelect.Items.Cast<ListViewItem>().Any(x => x.Text == listViewItem.Text && x.SubItems[1].Text == array[0]);
 							if (flag2)
 							{
-								this.strDepartments.Add(array[0]);
-								this.strDept.Add(MailboxesAdmin[i].DisplayName);
+								this.strListedAccounts.Add(array[0]);
+								this.strListedNames.Add(MailboxesAdmin[i].DisplayName);
 								ListViewItem listViewItem2 = this.mailsToSelect.Items.Add(listViewItem);
 								listViewItem2.ImageIndex = 2;
 							}
@@ -364,8 +363,8 @@ namespace CallaNo
 						// The list is cleared only after the file was read, so a read failure
 						// leaves the previous list in place.
 						this.mailsToSelect.Items.Clear();
-						this.strDepartments.Clear();
-						this.strDept.Clear();
+						this.strListedAccounts.Clear();
+						this.strListedNames.Clear();
 						string[] array2 = array;
 						for (int i = 0; i < array2.Length; i++)
 						{
@@ -383,8 +382,8 @@ namespace CallaNo
 								bool flag2 = !this.mailsToSelect.Items.Cast<ListViewItem>().Any(x => x.Text == array3[0] && x.SubItems[1].Text == array3[1]);
 								if (flag2)
 								{
-									this.strDept.Add(array3[0]);
-									this.strDepartments.Add(array3[1]);
+									this.strListedNames.Add(array3[0]);
+									this.strListedAccounts.Add(array3[1]);
 									ListViewItem listViewItem2 = this.mailsToSelect.Items.Add(listViewItem);
 									listViewItem2.ImageIndex = 2;
 								}
@@ -454,10 +453,10 @@ namespace CallaNo
 					// The parallel lists must be appended in the same order as list items, so
 					// index i of each matches row i. Both loaders clear all three together to keep
 					// this so.
-					this.strUserName.Add(this.strDept[i]);
+					this.strUserName.Add(this.strListedNames[i]);
 					// Row i's display name goes to strUserName and its address to
 					// strAccountsSelected.
-					this.strAccountsSelected.Add(this.strDepartments[i]);
+					this.strAccountsSelected.Add(this.strListedAccounts[i]);
 				}
 			}
 			bool flag = this.strAccountsSelected.Count > 0;
