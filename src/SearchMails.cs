@@ -53,8 +53,7 @@ namespace CallaNo
 				this.iListViewSelectedIndex = iListViewIndex;
 				// List indices 25 and 26 switch the dialog to PST-file wording. Every other index
 				// keeps the mailbox wording.
-				bool flag = this.iListViewSelectedIndex != 25 && this.iListViewSelectedIndex != 26;
-				if (!flag)
+				if (this.iListViewSelectedIndex == 25 || this.iListViewSelectedIndex == 26)
 				{
 					this.tabPageListMainBoxes.Text = "PST File";
 					this.label4.Text = "Inform the folder that will be scanned";
@@ -65,8 +64,7 @@ namespace CallaNo
 			}
 			try
 			{
-				bool flag = MailboxesAdmin != null && MailboxesAdmin.Length > 0;
-				if (flag)
+				if (MailboxesAdmin != null && MailboxesAdmin.Length > 0)
 				{
 					this.mailsToSelect.Items.Clear();
 					this.strListedAccounts.Clear();
@@ -86,8 +84,7 @@ namespace CallaNo
 							});
 							listViewItem.Text = MailboxesAdmin[i].DisplayName;
 							listViewItem.SubItems.Add(array[0]);
-							bool flag2 = !this.mailsToSelect.Items.Cast<ListViewItem>().Any(x => x.Text == listViewItem.Text && x.SubItems[1].Text == array[0]);
-							if (flag2)
+							if (!this.mailsToSelect.Items.Cast<ListViewItem>().Any(x => x.Text == listViewItem.Text && x.SubItems[1].Text == array[0]))
 							{
 								this.strListedAccounts.Add(array[0]);
 								this.strListedNames.Add(MailboxesAdmin[i].DisplayName);
@@ -120,8 +117,7 @@ namespace CallaNo
 			{
 				// Image 0 marks a message with attachments and image 1 one without, matching the
 				// key order set in InitializeComponent.
-				bool flag = mail.Attachments.Count >= 1;
-				if (flag)
+				if (mail.Attachments.Count >= 1)
 				{
 					listViewItem.ImageIndex = 0;
 				}
@@ -145,8 +141,7 @@ namespace CallaNo
 		protected override void Dispose(bool disposing)
 		{
 			// Only designer components are disposed here; the base class disposes the controls.
-			bool flag = disposing && this.components != null;
-			if (flag)
+			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
 			}
@@ -374,13 +369,11 @@ namespace CallaNo
 							{
 								','
 							});
-							bool flag = array3.Length == 2;
-							if (flag)
+							if (array3.Length == 2)
 							{
 								listViewItem.Text = array3[0];
 								listViewItem.SubItems.Add(array3[1]);
-								bool flag2 = !this.mailsToSelect.Items.Cast<ListViewItem>().Any(x => x.Text == array3[0] && x.SubItems[1].Text == array3[1]);
-								if (flag2)
+								if (!this.mailsToSelect.Items.Cast<ListViewItem>().Any(x => x.Text == array3[0] && x.SubItems[1].Text == array3[1]))
 								{
 									this.strListedNames.Add(array3[0]);
 									this.strListedAccounts.Add(array3[1]);
@@ -401,17 +394,15 @@ namespace CallaNo
 			}
 			// This also runs when the file dialog was cancelled, so an empty list always warns and
 			// opens the discovery page.
-			bool flag3 = this.mailsToSelect.Items.Count == 0;
-			if (flag3)
+			if (this.mailsToSelect.Items.Count == 0)
 			{
-				bool flag4 = this.iListViewSelectedIndex == 25 || this.iListViewSelectedIndex == 26;
-				if (flag4)
+				if (this.iListViewSelectedIndex == 25 || this.iListViewSelectedIndex == 26)
 				{
-					DialogResult dialogResult2 = MessageBox.Show("No PST file found! We recommend that you use the Microsoft Outlook (PST) option to capture your main mail boxes, as not in this way it is possible to list the main boxes of the formats: PST and NSF (Lotus Notes)", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show("No PST file found! We recommend that you use the Microsoft Outlook (PST) option to capture your main mail boxes, as not in this way it is possible to list the main boxes of the formats: PST and NSF (Lotus Notes)", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				else
 				{
-					DialogResult dialogResult3 = MessageBox.Show("No PST file found! In this way it is not possible to scan the Lotus Notes format (NSF), but only the PST and EML", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show("No PST file found! In this way it is not possible to scan the Lotus Notes format (NSF), but only the PST and EML", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				Process.Start(new ProcessStartInfo("http://pst-discovery.example/discoverpst"));
 			}
@@ -430,8 +421,7 @@ namespace CallaNo
 			// The Cancel button asks whether to cancel the operation, and only a Yes answer closes
 			// the dialog.
 			DialogResult dialogResult = MessageBox.Show(text, this.strMessageBoxCaption, buttons, MessageBoxIcon.Question);
-			bool flag = dialogResult == DialogResult.Yes;
-			if (flag)
+			if (dialogResult == DialogResult.Yes)
 			{
 				base.Close();
 				// A value of 1 marks a confirmed cancel. It is set after Close has been requested.
@@ -447,8 +437,7 @@ namespace CallaNo
 			this.strUserName.Clear();
 			for (int i = 0; i < this.mailsToSelect.Items.Count; i++)
 			{
-				bool @checked = this.mailsToSelect.Items[i].Checked;
-				if (@checked)
+				if (this.mailsToSelect.Items[i].Checked)
 				{
 					// The parallel lists must be appended in the same order as list items, so
 					// index i of each matches row i. Both loaders clear all three together to keep
@@ -459,8 +448,7 @@ namespace CallaNo
 					this.strAccountsSelected.Add(this.strListedAccounts[i]);
 				}
 			}
-			bool flag = this.strAccountsSelected.Count > 0;
-			if (flag)
+			if (this.strAccountsSelected.Count > 0)
 			{
 				// A value of 2 tells the caller that at least one account or PST file was chosen.
 				// The caller reads the two public lists.
@@ -470,8 +458,7 @@ namespace CallaNo
 			else
 			{
 				string text = string.Empty;
-				bool flag2 = this.iListViewSelectedIndex != 25 && this.iListViewSelectedIndex != 26;
-				if (flag2)
+				if (this.iListViewSelectedIndex != 25 && this.iListViewSelectedIndex != 26)
 				{
 					text = "Please check one account at least, in order to proceed the search!";
 				}
@@ -488,9 +475,8 @@ namespace CallaNo
 		{
 			// Ticking or unticking sets every row to the same state, overriding individual
 			// choices.
-			bool @checked = this.checkAll.Checked;
 			int i;
-			if (@checked)
+			if (this.checkAll.Checked)
 			{
 				for (i = 0; i < this.mailsToSelect.Items.Count; i++)
 				{
@@ -523,17 +509,15 @@ namespace CallaNo
 		{
 			// Shown runs after the constructor filled the list, so an empty contact set warns as
 			// soon as the dialog appears.
-			bool flag = this.mailsToSelect.Items.Count == 0;
-			if (flag)
+			if (this.mailsToSelect.Items.Count == 0)
 			{
-				bool flag2 = this.iListViewSelectedIndex == 25 || this.iListViewSelectedIndex == 26;
-				if (flag2)
+				if (this.iListViewSelectedIndex == 25 || this.iListViewSelectedIndex == 26)
 				{
-					DialogResult dialogResult = MessageBox.Show("No PST file found! We recommend that you use the Microsoft Outlook (PST) option to capture your main mail boxes, as not in this way it is possible to list the main boxes of the formats: PST and NSF (Lotus Notes)", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show("No PST file found! We recommend that you use the Microsoft Outlook (PST) option to capture your main mail boxes, as not in this way it is possible to list the main boxes of the formats: PST and NSF (Lotus Notes)", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				else
 				{
-					DialogResult dialogResult2 = MessageBox.Show("No PST file found! In this way it is not possible to scan the Lotus Notes format (NSF), but only the PST and EML", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show("No PST file found! In this way it is not possible to scan the Lotus Notes format (NSF), but only the PST and EML", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				Process.Start(new ProcessStartInfo("http://pst-discovery.example/discoverpst"));
 			}
