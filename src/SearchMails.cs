@@ -75,8 +75,7 @@ namespace CallaNo
 						// skipped and the loop goes on to the next.
 						try
 						{
-							string s = ((MailAddress)MailboxesAdmin[i].EmailAddresses[0]).Address;
-							string text = s;
+							string text = ((MailAddress)MailboxesAdmin[i].EmailAddresses[0]).Address;
 							ListViewItem listViewItem = new ListViewItem();
 							string[] array = text.Split(new char[]
 							{
